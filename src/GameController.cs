@@ -195,6 +195,7 @@ public class GameController : MonoBehaviour
         int vIndex = PlayerPrefs.GetInt("vehicle", 0);
         // vIndex comes straight from prefs and must be a valid index into vehiclePrefabs.
         GameObject playerVehicle = Instantiate(vehiclePrefabs[vIndex], vehicleSpawnPoint.position, vehicleSpawnPoint.rotation);
+        player.GetComponent<DriveVehicle>().vehicle = playerVehicle;
         int speedIndex = PlayerPrefs.GetInt("vehicle" + vIndex + "speed", 0);
         int healthIndex = PlayerPrefs.GetInt("vehicle" + vIndex + "health", 0);
         int armorIndex = PlayerPrefs.GetInt("vehicle" + vIndex + "armor", 0);
@@ -307,6 +308,7 @@ public class GameController : MonoBehaviour
             // point.
             position.y = setting.enemyPrefabs[index].transform.position.y;
             enemy.GetComponent<NavMeshAgent>().Warp(position);
+            Opsive.ThirdPersonController.EventHandler.RegisterEvent(enemy, "OnDeath", DecreaseEnemies);
             enemiesLeft++;
         }
     }

@@ -32,6 +32,7 @@ public class SetupUpgrades : MonoBehaviour {
 	void Awake ()
 	{
 		int skin = PlayerPrefs.GetInt ("skin", 0);
+		upgradeParams = upgradeValues [skin];
 		// Upgrade levels are stored per skin under keys such as "skin2speed", so each skin keeps
 		// its own levels.
 		int speedLevel = PlayerPrefs.GetInt ("skin" + skin + "speed", 0);
@@ -85,7 +86,7 @@ public class SetupUpgrades : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads upgradeParams, which is only set by an assignment elsewhere; Awake never assigns it.
+	/// The drive bonus of the skin chosen when Awake ran.
 	/// </summary>
 	public float getDriveSpeedPrecentage ()
 	{
