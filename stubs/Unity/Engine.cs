@@ -178,6 +178,7 @@ namespace UnityEngine
                         f.SetValue(c, Remap(f.GetValue(c), map));
                 }
             }
+            copy.name = original.name + "(Clone)";
             copy.SetActive(false);
             copy.transform.SetParent(parent);
             copy.transform.position = position;

@@ -114,6 +114,7 @@ namespace UnityEngine
         internal bool awoken, started;
 
         public GameObject gameObject { get; internal set; }
+        public new string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
