@@ -30,8 +30,8 @@ public class PlayScene
     {
         PlayScene scene = new PlayScene();
         List<Vector3> walkable = new List<Vector3>();
-        for (int x = -200; x <= 200; x += 20)
-            for (int z = -200; z <= 200; z += 20)
+        for (int x = -140; x <= 140; x += 20)
+            for (int z = -140; z <= 140; z += 20)
                 walkable.Add(new Vector3(x, 0, z));
         NavMesh.baked = new NavMeshTriangulation { vertices = walkable.ToArray() };
 
@@ -53,7 +53,7 @@ public class PlayScene
 
         AchievementController achievements = Root("Achievements").AddComponent<AchievementController>();
         foreach (FieldInfo f in typeof(AchievementController).GetFields().Where(f => f.FieldType == typeof(AchievementController.Counter)))
-            f.SetValue(achievements, new AchievementController.Counter { prefsName = f.Name.Replace("Counter", "") });
+            f.SetValue(achievements, new AchievementController.Counter { prefsName = f.Name });
 
         scene.player = Root("Player");
         scene.player.AddComponent<SkinnedMeshRenderer>();

@@ -9,7 +9,8 @@ using UnityEngine;
 
 public static class Program
 {
-    public static void Main(string[] args)
+    /// <summary>Saves each key=value: an int when it parses, else a string.</summary>
+    public static void Preset(string[] args)
     {
         foreach (string[] pair in args.Select(a => a.Split('=', 2)).Where(p => p.Length == 2))
         {
@@ -18,6 +19,11 @@ public static class Program
             else
                 PlayerPrefs.SetString(pair[0], pair[1]);
         }
+    }
+
+    public static void Main(string[] args)
+    {
+        Preset(args);
         PlayScene scene = PlayScene.Build();
         GameController game = scene.game;
         Engine.Run(3);
@@ -51,23 +57,25 @@ public static class Program
         Console.WriteLine($"Traffic car frozen: {scene.traffic.GetComponent<Rigidbody>().isKinematic}");
 
         Console.WriteLine("City (trees allowed: L left rule, R right rule, B both; # road, . house):");
-        SelectorRule left = new LeftTreeRule(), right = new RightTreeRule();
-        for (int z = PlayScene.CityMap.Length - 1; z >= 0; z--)
-        {
-            string row = "";
-            for (int x = 0; x < PlayScene.CityMap[z].Length; x++)
-            {
-                PropSocket socket = new PropSocket { gridPosition = new IntVector(x, 0, z) };
-                bool l = left.CanSelect(socket, new Matrix4x4(), scene.city, new System.Random(0));
-                bool r = right.CanSelect(socket, new Matrix4x4(), scene.city, new System.Random(0));
-                row += l && r ? 'B' : l ? 'L' : r ? 'R' : PlayScene.CityMap[z][x] == 'R' ? '#' : '.';
-            }
+        foreach (string row in TreeMap(scene.city))
             Console.WriteLine("  " + row);
-        }
 
         Console.WriteLine($"Effects: rotator yaw {GameObject.Find("Rotator").transform.eulerAngles.y:F0}; random dir {GameObject.Find("Random Dir").transform.eulerAngles}; "
             + $"looped effect playing {GameObject.Find("Looped").GetComponent<ParticleSystem>().isPlaying}, moving {GameObject.Find("Looped").GetComponent<CFX_Demo_Translate>().enabled}; "
             + $"burst alive {(bool)GameObject.Find("Burst")}; orbit camera at {GameObject.Find("Orbit Camera").transform.position}; "
             + $"help locked {GameObject.Find("Help").GetComponent<CFX_InspectorHelp>().Locked}; smoke playing {GameObject.Find("Smoke").GetComponent<ParticleSystem>().isPlaying}");
+    }
+
+    /// <summary>The city grid from its top row, asking each rule as the city generator asks them.</summary>
+    public static string[] TreeMap(DungeonModel city)
+    {
+        SelectorRule left = new LeftTreeRule(), right = new RightTreeRule();
+        return Enumerable.Range(0, PlayScene.CityMap.Length).Reverse().Select(z => new string(PlayScene.CityMap[z].Select((cell, x) =>
+        {
+            PropSocket socket = new PropSocket { gridPosition = new IntVector(x, 0, z) };
+            bool l = left.CanSelect(socket, new Matrix4x4(), city, new System.Random(0));
+            bool r = right.CanSelect(socket, new Matrix4x4(), city, new System.Random(0));
+            return l && r ? 'B' : l ? 'L' : r ? 'R' : cell == 'R' ? '#' : '.';
+        }).ToArray())).ToArray();
     }
 }
