@@ -259,7 +259,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position;
-        public float distance;
         public bool hit;
     }
 
@@ -288,7 +287,7 @@ namespace UnityEngine.AI
                 if (distance <= maxDistance)
                 {
                     maxDistance = distance;
-                    hit = new NavMeshHit { position = v, distance = distance, hit = true };
+                    hit = new NavMeshHit { position = v, hit = true };
                 }
             }
             return hit.hit;
