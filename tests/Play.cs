@@ -30,4 +30,13 @@ static class Play
         foreach (CharacterHealth enemy in LiveEnemies())
             enemy.Damage(1000, enemy.transform.position, Vector3.zero, null, enemy.gameObject);
     }
+
+    /// <summary>A target with health in front of the gun of a vehicle at the spawn point.</summary>
+    public static Health Target()
+    {
+        GameObject target = new GameObject("Target");
+        target.AddComponent<Collider>().radius = 1;
+        target.transform.position = new Vector3(6, 1, 10);
+        return target.AddComponent<Health>();
+    }
 }

@@ -194,10 +194,7 @@ public class PlayTests
     public void VehicleFireDamagesATargetInFrontOfTheGun()
     {
         PlayScene scene = Play.Start("vehicle=3", "vehicle3ammo=1");
-        GameObject target = new GameObject("Target");
-        Health health = target.AddComponent<Health>();
-        target.AddComponent<Collider>().radius = 1;
-        target.transform.position = new Vector3(6, 1, 10);
+        Health health = Play.Target();
         Engine.Frame();
         scene.game.SetVehicleFireEnabled(true);
         Engine.Run(0.2f);

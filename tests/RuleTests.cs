@@ -87,10 +87,7 @@ public class RuleTests
     {
         PlayScene scene = Play.Start("vehicle=3");
         VehicleGun gun = scene.player.GetComponent<DriveVehicle>().getVehicleGun();
-        GameObject target = new GameObject("Target");
-        Health health = target.AddComponent<Health>();
-        target.AddComponent<Collider>().radius = 1;
-        target.transform.position = new Vector3(6, 1, 10);
+        Health health = Play.Target();
         scene.game.SetVehicleFireEnabled(true);
         Engine.Run(1);
         Assert.Equal(100, health.CurrentHealth);
