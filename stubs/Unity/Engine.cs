@@ -42,7 +42,7 @@ namespace UnityEngine
             Time.time = frame * Time.deltaTime;
             pressed.UnionWith(nextPressed);
             nextPressed.Clear();
-            List<Behaviour> live = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Behaviour>().ToList();
+            Behaviour[] live = Object.FindObjectsOfType<Behaviour>();
             foreach (Behaviour b in live.Where(b => !b.started && Runs(b)))
             {
                 b.started = true;
