@@ -221,10 +221,8 @@ public class GameController : MonoBehaviour
             if (vIndex == 3)
             {
                 int weaponAmmoIndex = PlayerPrefs.GetInt("weapon" + 3 + "ammo", 0);
-                // The rounding applies to the percentage alone, so levels 0 and 1 add nothing, and
-                // level 2 adds one full base amount (12.5% rounds to 13... times base is not what
-                // happens: RoundToInt(50f/100f) rounds to 0, 25*3/100 rounds to 1).
-                int ammo = weaponItems[2].ammo + weaponItems[2].ammo * Mathf.RoundToInt(25f * weaponAmmoIndex / 100f);
+                // Each ammo level adds 25% of the base, rounded, as for the weapon on foot.
+                int ammo = weaponItems[2].ammo + Mathf.RoundToInt(weaponItems[2].ammo * 25f * weaponAmmoIndex / 100f);
                 // A vehicle ammo level of 0 leaves the gun with zero ammo.
                 ammo *= ammoIndex;
                 playerVehicle.GetComponent<VehicleGun>().SetAmmo(ammo);
@@ -232,7 +230,7 @@ public class GameController : MonoBehaviour
             else if (vIndex == 4)
             {
                 int weaponAmmoIndex = PlayerPrefs.GetInt("weapon" + 5 + "ammo", 0);
-                int ammo = weaponItems[4].ammo + weaponItems[4].ammo * Mathf.RoundToInt(25f * weaponAmmoIndex / 100f);
+                int ammo = weaponItems[4].ammo + Mathf.RoundToInt(weaponItems[4].ammo * 25f * weaponAmmoIndex / 100f);
                 ammo *= ammoIndex;
                 playerVehicle.GetComponent<VehicleGun>().SetAmmo(ammo);
             }

@@ -68,10 +68,10 @@ public class VehicleGun : MonoBehaviour {
 
 			crossHair.transform.position = Camera.main.WorldToViewportPoint (fwd);
 			Vector3 pos;
-			// Converts the viewport x from 0..1 to pixels measured from screen centre: on a 1920
-			// wide screen x 0.75 becomes 480.
+			// Converts the viewport x and y from 0..1 to pixels measured from screen centre: on a
+			// 1920 wide screen x 0.75 becomes 480.
 			pos.x = (Screen.width * p.x) - (Screen.width / 2f);
-			pos.y = p.y;
+			pos.y = (Screen.height * p.y) - (Screen.height / 2f);
 			pos.z = 0;
 
 			crossHair.transform.localPosition = pos;
@@ -111,11 +111,11 @@ public class VehicleGun : MonoBehaviour {
 			// A health component will determine how bad the bullet damages the other character.
 			Health targetHealth;
 			if ((targetHealth = hit.transform.GetComponentInParent<Health>()) != null) {
+				float healthBefore = targetHealth.CurrentHealth;
 				targetHealth.Damage(m_HitscanDamageAmount, hit.point, m_FirePoint.forward * m_HitscanImpactForce, null, hit.transform.gameObject);
 
-				// Counts a kill whenever the target is at zero after the hit, including one that
-				// was already dead.
-				if (targetHealth.CurrentHealth <= 0)
+				// Counts a kill when this hit takes a living target to zero.
+				if (healthBefore > 0 && targetHealth.CurrentHealth <= 0)
 				{
 					AchievementController.Instance.copCarKillsCounter.Inc ();
 				}

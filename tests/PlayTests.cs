@@ -119,7 +119,7 @@ public class PlayTests
         Assert.Equal(150, vehicle.GetComponent<VehicleControl>().damage);
         Assert.Equal(150, vehicle.GetComponent<Health>().CurrentHealth);
         Assert.Equal(150, vehicle.GetComponent<Health>().CurrentShield);
-        Assert.Equal(120, vehicle.GetComponent<VehicleGun>().ammo);
+        Assert.Equal(104, vehicle.GetComponent<VehicleGun>().ammo);
     }
 
     [Fact]
